@@ -44,6 +44,7 @@ public class PlayerScript : MonoBehaviour
     public GameObject exitPanel;
     public GameObject playButton;
     public GameObject anniuBgButton;
+    public TutorialAnm tutorialAnm;
 
     void Start()
     {
@@ -1079,6 +1080,47 @@ public class PlayerScript : MonoBehaviour
         MusicPanel.gameObject.SetActive(false);
         HelpPanel.gameObject.SetActive(false);
         exitPanel.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The model-select buttons start a run in their mode and clear the other mode's flag.
+    /// </summary>
+    public void MineModeButtonOnClick()
+    {
+        SpawnManager.mineMode = true;
+        SpawnManager.survivalMode = false;
+        StartGame();
+    }
+
+    public void SurvivalModeButtonOnClick()
+    {
+        SpawnManager.mineMode = false;
+        SpawnManager.survivalMode = true;
+        StartGame();
+    }
+
+    private void StartGame()
+    {
+        ModelSelectMenuPanel.gameObject.SetActive(false);
+        PlayMenuPanel.gameObject.SetActive(false);
+
+        transform.position = Vector3.zero;
+        transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+        rigidbody.velocity = Vector3.zero;
+        Restart();
+
+        SpawnManager manager = spawnManager.GetComponent("SpawnManager") as SpawnManager;
+        manager.gameOver = false;
+        manager.currentScoreShow.gameObject.SetActive(true);
+        manager.MenuMusic.Stop();
+        CancelInvoke("PlayMenuMusic");
+        (cam.GetComponent("MyCamera") as MyCamera).goBackBit = false;
+        SetJoyStick();
+        (GetComponent("CountDown") as CountDown).StartCountDown();
+
+        tutorialAnm.transform.position = new Vector3(tutorialAnm.initialPosX, tutorialAnm.initialPosY, tutorialAnm.transform.position.z);
+        tutorialAnm.anmTimer = 0;
+        tutorialAnm.startAnimating = true;
     }
 
     /// <summary>

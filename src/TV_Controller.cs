@@ -1,0 +1,9 @@
+public enum TV_Controller
+{
+    KEYBOARD,
+    MOUSE,
+    TOUCH,
+    TILT,
+    JOYSTIC_I,
+    JOYSTIC_II
+}

@@ -1,0 +1,6 @@
+public enum accleration
+{
+    NONE,
+    UP,
+    DOWN
+}

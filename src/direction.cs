@@ -1,0 +1,6 @@
+public enum direction
+{
+    STRAIGHT,
+    LEFT,
+    RIGHT
+}
