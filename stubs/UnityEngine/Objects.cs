@@ -85,7 +85,7 @@ namespace UnityEngine
         // Calls the message on each of the object's behaviours that has a method of that name.
         internal void SendMessage(string message, object argument)
         {
-            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour behaviour in behaviours.ToList())
             {
                 behaviour.Call(message, argument);
             }
