@@ -278,22 +278,21 @@ public class PlayerScript : MonoBehaviour
                     angle.x = Vector3.Angle(Input.acceleration, Vector3.forward) - 90;
                     if (Screen.orientation == ScreenOrientation.Portrait)
                     {
-                        // 57.29578 converts radians to degrees. The constant added in each
-                        // orientation rotates the raw atan2 roll so it is measured relative to how
-                        // the device is held.
-                        angle.z = -90 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * 57.29578f;
+                        // The constant added in each orientation rotates the raw atan2 roll so it
+                        // is measured relative to how the device is held.
+                        angle.z = -90 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * Mathf.Rad2Deg;
                     }
                     if (Screen.orientation == ScreenOrientation.PortraitUpsideDown)
                     {
-                        angle.z = 90 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * 57.29578f;
+                        angle.z = 90 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * Mathf.Rad2Deg;
                     }
                     if (Screen.orientation == ScreenOrientation.LandscapeLeft)
                     {
-                        angle.z = 180 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * 57.29578f;
+                        angle.z = 180 - Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * Mathf.Rad2Deg;
                     }
                     if (Screen.orientation == ScreenOrientation.LandscapeRight)
                     {
-                        angle.z = -Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * 57.29578f;
+                        angle.z = -Mathf.Atan2(Input.acceleration.y, Input.acceleration.x) * Mathf.Rad2Deg;
                     }
                 }
                 // The roll is folded into -180..180 so that the left and right thresholds below

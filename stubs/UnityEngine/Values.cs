@@ -99,6 +99,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
