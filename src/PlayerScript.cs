@@ -135,7 +135,7 @@ public class PlayerScript : MonoBehaviour
         if (!(spawnManager.GetComponent("SpawnManager") as SpawnManager).gameOver && !(GetComponent("CountDown") as CountDown).countDown)
         {
             Vector2 mouse_position;
-            Ray ray = new Ray();
+            Ray ray;
             Touch touch;
             RaycastHit hit;
             float turn = 0;
@@ -175,7 +175,6 @@ public class PlayerScript : MonoBehaviour
                 if (Input.anyKey)
                 {
                     mouse_position = Input.mousePosition;
-                    ray = new Ray();
                     for (i = 0; i < Camera.allCameras.Length; i++)
                     {
                         // Only a camera tagged ControllerCamera is used for the ray. If several
@@ -183,8 +182,7 @@ public class PlayerScript : MonoBehaviour
                         // earlier ones.
                         if (Camera.allCameras[i].tag == "ControllerCamera")
                         {
-                            ray = (Camera.allCameras[i]).ScreenPointToRay(mouse_position);
-                            hit = new RaycastHit();
+                            ray = Camera.allCameras[i].ScreenPointToRay(mouse_position);
                             if (Physics.Raycast(ray, out hit, 100000))
                             {
                                 // The offsets are measured from the craft, not from screen centre.
@@ -345,22 +343,22 @@ public class PlayerScript : MonoBehaviour
                                     if (vAxis > 10)
                                     {
                                         currAcc = accleration.UP;
-                                        verticalSpeed = vAxis * 1;
+                                        verticalSpeed = vAxis;
                                     }
                                     if (vAxis < -10)
                                     {
                                         currAcc = accleration.DOWN;
-                                        verticalSpeed = vAxis * -1;
+                                        verticalSpeed = -vAxis;
                                     }
                                     if (hAxis > 10)
                                     {
                                         currDir = direction.RIGHT;
-                                        horizontalSpeed = hAxis * 1.0f;
+                                        horizontalSpeed = hAxis;
                                     }
                                     if (hAxis < -10)
                                     {
                                         currDir = direction.LEFT;
-                                        horizontalSpeed = hAxis * -1.0f;
+                                        horizontalSpeed = -hAxis;
                                     }
                                 }
                             }
@@ -385,7 +383,7 @@ public class PlayerScript : MonoBehaviour
                                 // Touches on the wrong half of the screen, or above y = 30, leave
                                 // FixedUpdate entirely. That skips the position clamp, the yaw
                                 // reset and the forward velocity for that step.
-                                if (!(SpawnManager.controllerLeft))
+                                if (!SpawnManager.controllerLeft)
                                 {
                                     if (hit.point.x < 0) { return; }
                                 }
@@ -448,7 +446,7 @@ public class PlayerScript : MonoBehaviour
                                 {
                                     vAxis = -45;
                                 }
-                                float devider = 7.0f;
+                                float devider;
                                 // Larger deviceSize values use a smaller divider, so the same
                                 // stick travel reaches further on bigger screens.
                                 if (ScreenHeightAdjustment.deviceSize >= 3)
